@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update have no body, so this component does nothing.
+/// </summary>
+[System.Serializable]
+public class MainActivity : MonoBehaviour {
+	public MainActivity () {
+	}
+	
+	public virtual void Start()
+	{
+	}
+	
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main () {
+	
+	}
+}

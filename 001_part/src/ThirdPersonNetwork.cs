@@ -30,30 +30,30 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 
 		//////////// PlayerPefs 암호화 key 지정 2014 07 01 
 		EncryptedPlayerPrefs.keys = new string[21];
-		EncryptedPlayerPrefs.keys[0] = "PLACEHOLDER_KEY_01";
-		EncryptedPlayerPrefs.keys[1] = "PLACEHOLDER_KEY_02";
-		EncryptedPlayerPrefs.keys[2] = "PLACEHOLDER_KEY_03";
-		EncryptedPlayerPrefs.keys[3] = "PLACEHOLDER_KEY_04";
-		EncryptedPlayerPrefs.keys[4] = "PLACEHOLDER_KEY_05";
+		EncryptedPlayerPrefs.keys[0] = "KEY_PLACEHOLDER_01";
+		EncryptedPlayerPrefs.keys[1] = "KEY_PLACEHOLDER_02";
+		EncryptedPlayerPrefs.keys[2] = "KEY_PLACEHOLDER_03";
+		EncryptedPlayerPrefs.keys[3] = "KEY_PLACEHOLDER_04";
+		EncryptedPlayerPrefs.keys[4] = "KEY_PLACEHOLDER_05";
 
-		EncryptedPlayerPrefs.keys[5] = "PLACEHOLDER_KEY_06";
-		EncryptedPlayerPrefs.keys[6] = "PLACEHOLDER_KEY_07";
-		EncryptedPlayerPrefs.keys[7] = "PLACEHOLDER_KEY_08";
-		EncryptedPlayerPrefs.keys[8] = "PLACEHOLDER_KEY_09";
-		EncryptedPlayerPrefs.keys[9] = "PLACEHOLDER_KEY_10";
+		EncryptedPlayerPrefs.keys[5] = "KEY_PLACEHOLDER_06";
+		EncryptedPlayerPrefs.keys[6] = "KEY_PLACEHOLDER_07";
+		EncryptedPlayerPrefs.keys[7] = "KEY_PLACEHOLDER_08";
+		EncryptedPlayerPrefs.keys[8] = "KEY_PLACEHOLDER_09";
+		EncryptedPlayerPrefs.keys[9] = "KEY_PLACEHOLDER_10";
 
-		EncryptedPlayerPrefs.keys[10] = "PLACEHOLDER_KEY_11";
-		EncryptedPlayerPrefs.keys[11] = "PLACEHOLDER_KEY_12";
-		EncryptedPlayerPrefs.keys[12] = "PLACEHOLDER_KEY_13";
-		EncryptedPlayerPrefs.keys[13] = "PLACEHOLDER_KEY_14";
-		EncryptedPlayerPrefs.keys[14] = "PLACEHOLDER_KEY_15";
+		EncryptedPlayerPrefs.keys[10] = "KEY_PLACEHOLDER_11";
+		EncryptedPlayerPrefs.keys[11] = "KEY_PLACEHOLDER_12";
+		EncryptedPlayerPrefs.keys[12] = "KEY_PLACEHOLDER_13";
+		EncryptedPlayerPrefs.keys[13] = "KEY_PLACEHOLDER_14";
+		EncryptedPlayerPrefs.keys[14] = "KEY_PLACEHOLDER_15";
 
-		EncryptedPlayerPrefs.keys[15] = "PLACEHOLDER_KEY_16";
-		EncryptedPlayerPrefs.keys[16] = "PLACEHOLDER_KEY_17";
-		EncryptedPlayerPrefs.keys[17] = "PLACEHOLDER_KEY_18";
-		EncryptedPlayerPrefs.keys[18] = "PLACEHOLDER_KEY_19";
-		EncryptedPlayerPrefs.keys[19] = "PLACEHOLDER_KEY_20";
-		EncryptedPlayerPrefs.keys[20] = "PLACEHOLDER_KEY_21";
+		EncryptedPlayerPrefs.keys[15] = "KEY_PLACEHOLDER_16";
+		EncryptedPlayerPrefs.keys[16] = "KEY_PLACEHOLDER_17";
+		EncryptedPlayerPrefs.keys[17] = "KEY_PLACEHOLDER_18";
+		EncryptedPlayerPrefs.keys[18] = "KEY_PLACEHOLDER_19";
+		EncryptedPlayerPrefs.keys[19] = "KEY_PLACEHOLDER_20";
+		EncryptedPlayerPrefs.keys[20] = "KEY_PLACEHOLDER_21";
 
 		controllerScript = (ThirdPersonController)GetComponent( typeof(ThirdPersonController));		
 		playerSound = (PlayerSound)GetComponent(typeof(PlayerSound));
@@ -280,13 +280,13 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 						// below when the state changes.
 						if(!eat_flag){
 							eat_flag = true;
-							playerSound.AudioPlay(1);
+							playerSound.SetAudioPlay(1, true);
 						}
 							this.GetComponent<Animation>().CrossFade (controllerScript.eatAnimation.name);
 					}else if (controllerScript._characterState == CharacterState.howl) {
 						if(!howl_flag){
 							howl_flag = true;
-							playerSound.SetAudioPlay(2,1);
+							playerSound.SetAudioPlay(2, true);
 						}	
 						this.GetComponent<Animation>().CrossFade (controllerScript.howlAnimation.name);
 					}

@@ -18,29 +18,29 @@ public class WolfOnline_Select_Wolf : MonoBehaviour
 	{
 		// The key table must be filled before any EncryptedPlayerPrefs read or write below.
 		EncryptedPlayerPrefs.keys = new string[21];
-		EncryptedPlayerPrefs.keys[0] = "PLACEHOLDER_KEY_0";
-		EncryptedPlayerPrefs.keys[1] = "PLACEHOLDER_KEY_1";
-		EncryptedPlayerPrefs.keys[2] = "PLACEHOLDER_KEY_2";
-		EncryptedPlayerPrefs.keys[3] = "PLACEHOLDER_KEY_3";
-		EncryptedPlayerPrefs.keys[4] = "PLACEHOLDER_KEY_4";
+		EncryptedPlayerPrefs.keys[0] = "KEY_PLACEHOLDER_01";
+		EncryptedPlayerPrefs.keys[1] = "KEY_PLACEHOLDER_02";
+		EncryptedPlayerPrefs.keys[2] = "KEY_PLACEHOLDER_03";
+		EncryptedPlayerPrefs.keys[3] = "KEY_PLACEHOLDER_04";
+		EncryptedPlayerPrefs.keys[4] = "KEY_PLACEHOLDER_05";
 		
-		EncryptedPlayerPrefs.keys[5] = "PLACEHOLDER_KEY_5";
-		EncryptedPlayerPrefs.keys[6] = "PLACEHOLDER_KEY_6";
-		EncryptedPlayerPrefs.keys[7] = "PLACEHOLDER_KEY_7";
-		EncryptedPlayerPrefs.keys[8] = "PLACEHOLDER_KEY_8";
-		EncryptedPlayerPrefs.keys[9] = "PLACEHOLDER_KEY_9";
+		EncryptedPlayerPrefs.keys[5] = "KEY_PLACEHOLDER_06";
+		EncryptedPlayerPrefs.keys[6] = "KEY_PLACEHOLDER_07";
+		EncryptedPlayerPrefs.keys[7] = "KEY_PLACEHOLDER_08";
+		EncryptedPlayerPrefs.keys[8] = "KEY_PLACEHOLDER_09";
+		EncryptedPlayerPrefs.keys[9] = "KEY_PLACEHOLDER_10";
 		
-		EncryptedPlayerPrefs.keys[10] = "PLACEHOLDER_KEY_10";
-		EncryptedPlayerPrefs.keys[11] = "PLACEHOLDER_KEY_11";
-		EncryptedPlayerPrefs.keys[12] = "PLACEHOLDER_KEY_12";
-		EncryptedPlayerPrefs.keys[13] = "PLACEHOLDER_KEY_13";
-		EncryptedPlayerPrefs.keys[14] = "PLACEHOLDER_KEY_14";
-		EncryptedPlayerPrefs.keys[15] = "PLACEHOLDER_KEY_15";
-		EncryptedPlayerPrefs.keys[16] = "PLACEHOLDER_KEY_16";
-		EncryptedPlayerPrefs.keys[17] = "PLACEHOLDER_KEY_17";
-		EncryptedPlayerPrefs.keys[18] = "PLACEHOLDER_KEY_18";
-		EncryptedPlayerPrefs.keys[19] = "PLACEHOLDER_KEY_19";
-		EncryptedPlayerPrefs.keys[20] = "PLACEHOLDER_KEY_20";
+		EncryptedPlayerPrefs.keys[10] = "KEY_PLACEHOLDER_11";
+		EncryptedPlayerPrefs.keys[11] = "KEY_PLACEHOLDER_12";
+		EncryptedPlayerPrefs.keys[12] = "KEY_PLACEHOLDER_13";
+		EncryptedPlayerPrefs.keys[13] = "KEY_PLACEHOLDER_14";
+		EncryptedPlayerPrefs.keys[14] = "KEY_PLACEHOLDER_15";
+		EncryptedPlayerPrefs.keys[15] = "KEY_PLACEHOLDER_16";
+		EncryptedPlayerPrefs.keys[16] = "KEY_PLACEHOLDER_17";
+		EncryptedPlayerPrefs.keys[17] = "KEY_PLACEHOLDER_18";
+		EncryptedPlayerPrefs.keys[18] = "KEY_PLACEHOLDER_19";
+		EncryptedPlayerPrefs.keys[19] = "KEY_PLACEHOLDER_20";
+		EncryptedPlayerPrefs.keys[20] = "KEY_PLACEHOLDER_21";
 		
 		// A zero flag means the tutorial has not been passed yet; nothing in this class sets it.
 		first_flag = EncryptedPlayerPrefs.GetInt("WOLFONLINE_SELECT_WOLF_FIRST_FLAG");

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Ragdoll_Network : MonoBehaviour {
 	
-	ExtraShaders_Dissolve [] dissolve; 
+	_ExtraShaders_Dissolve [] dissolve; 
 
 	public float time_destroy_max = 3f;
 
@@ -23,7 +23,7 @@ public class Ragdoll_Network : MonoBehaviour {
 			"KEY_PLACEHOLDER_06", "KEY_PLACEHOLDER_07", "KEY_PLACEHOLDER_08", "KEY_PLACEHOLDER_09", "KEY_PLACEHOLDER_10",
 			"KEY_PLACEHOLDER_11", "KEY_PLACEHOLDER_12", "KEY_PLACEHOLDER_13", "KEY_PLACEHOLDER_14", "KEY_PLACEHOLDER_15", "KEY_PLACEHOLDER_16", "KEY_PLACEHOLDER_17", "KEY_PLACEHOLDER_18", "KEY_PLACEHOLDER_19", "KEY_PLACEHOLDER_20", "KEY_PLACEHOLDER_21"};
 
-		dissolve = GetComponentsInChildren <ExtraShaders_Dissolve> ();
+		dissolve = GetComponentsInChildren <_ExtraShaders_Dissolve> ();
 		Set_ExtraShaders_Dissolve (false);
 
 		ScenePhotonView_Ragdoll = gameObject.GetComponent< PhotonView > ();

@@ -15,27 +15,27 @@ public class Shop_Point : MonoBehaviour {
 
 	void Start () {
 		EncryptedPlayerPrefs. keys = new string[21];
-		EncryptedPlayerPrefs.keys[0] = "KEY_PLACEHOLDER_0";
-		EncryptedPlayerPrefs.keys[1] = "KEY_PLACEHOLDER_1";
-		EncryptedPlayerPrefs.keys[2] = "KEY_PLACEHOLDER_2";
-		EncryptedPlayerPrefs.keys[3] = "KEY_PLACEHOLDER_3";
-		EncryptedPlayerPrefs.keys[4] = "KEY_PLACEHOLDER_4";
-		EncryptedPlayerPrefs.keys[5] = "KEY_PLACEHOLDER_5";
-		EncryptedPlayerPrefs.keys[6] = "KEY_PLACEHOLDER_6";
-		EncryptedPlayerPrefs.keys[7] = "KEY_PLACEHOLDER_7";
-		EncryptedPlayerPrefs.keys[8] = "KEY_PLACEHOLDER_8";
-		EncryptedPlayerPrefs.keys[9] = "KEY_PLACEHOLDER_9";
-		EncryptedPlayerPrefs.keys[10] = "KEY_PLACEHOLDER_10";
-		EncryptedPlayerPrefs.keys[11] = "KEY_PLACEHOLDER_11";
-		EncryptedPlayerPrefs.keys[12] = "KEY_PLACEHOLDER_12";
-		EncryptedPlayerPrefs.keys[13] = "KEY_PLACEHOLDER_13";
-		EncryptedPlayerPrefs.keys[14] = "KEY_PLACEHOLDER_14";
-		EncryptedPlayerPrefs.keys[15] = "KEY_PLACEHOLDER_15";
-		EncryptedPlayerPrefs.keys[16] = "KEY_PLACEHOLDER_16";
-		EncryptedPlayerPrefs.keys[17] = "KEY_PLACEHOLDER_17";
-		EncryptedPlayerPrefs.keys[18] = "KEY_PLACEHOLDER_18";
-		EncryptedPlayerPrefs.keys[19] = "KEY_PLACEHOLDER_19";
-		EncryptedPlayerPrefs.keys[20] = "KEY_PLACEHOLDER_20";
+		EncryptedPlayerPrefs.keys[0] = "KEY_PLACEHOLDER_01";
+		EncryptedPlayerPrefs.keys[1] = "KEY_PLACEHOLDER_02";
+		EncryptedPlayerPrefs.keys[2] = "KEY_PLACEHOLDER_03";
+		EncryptedPlayerPrefs.keys[3] = "KEY_PLACEHOLDER_04";
+		EncryptedPlayerPrefs.keys[4] = "KEY_PLACEHOLDER_05";
+		EncryptedPlayerPrefs.keys[5] = "KEY_PLACEHOLDER_06";
+		EncryptedPlayerPrefs.keys[6] = "KEY_PLACEHOLDER_07";
+		EncryptedPlayerPrefs.keys[7] = "KEY_PLACEHOLDER_08";
+		EncryptedPlayerPrefs.keys[8] = "KEY_PLACEHOLDER_09";
+		EncryptedPlayerPrefs.keys[9] = "KEY_PLACEHOLDER_10";
+		EncryptedPlayerPrefs.keys[10] = "KEY_PLACEHOLDER_11";
+		EncryptedPlayerPrefs.keys[11] = "KEY_PLACEHOLDER_12";
+		EncryptedPlayerPrefs.keys[12] = "KEY_PLACEHOLDER_13";
+		EncryptedPlayerPrefs.keys[13] = "KEY_PLACEHOLDER_14";
+		EncryptedPlayerPrefs.keys[14] = "KEY_PLACEHOLDER_15";
+		EncryptedPlayerPrefs.keys[15] = "KEY_PLACEHOLDER_16";
+		EncryptedPlayerPrefs.keys[16] = "KEY_PLACEHOLDER_17";
+		EncryptedPlayerPrefs.keys[17] = "KEY_PLACEHOLDER_18";
+		EncryptedPlayerPrefs.keys[18] = "KEY_PLACEHOLDER_19";
+		EncryptedPlayerPrefs.keys[19] = "KEY_PLACEHOLDER_20";
+		EncryptedPlayerPrefs.keys[20] = "KEY_PLACEHOLDER_21";
 
 		if(Admob.bannerView != null)
 		{

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks the part of a carcass whose rigidbody hangs from the hunter's HingeJoint.
+/// </summary>
+public class CatchPoint : MonoBehaviour {
+}

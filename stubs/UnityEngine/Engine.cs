@@ -49,7 +49,7 @@ namespace UnityEngine
 			GameObject go = asset as GameObject;
 			if (go != null)
 			{
-				foreach (Transform t in go.GetComponentsInChildren<Transform>().Concat(go.transform.Cast<Transform>()).Distinct())
+				foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
 				{
 					t.gameObject.isAsset = true;
 					objects.Remove(t.gameObject);

@@ -120,7 +120,8 @@ public static class PhotonNetwork
 		Room r = PhotonServer.FindRoom(appVersion, roomName);
 		if (r == null || !r.open || !r.HasSpace)
 		{
-			SendMonoMessage("OnPhotonJoinRoomFailed");
+			// The server's refusal arrives later, as in PUN: on the next frame.
+			PhotonServer.NextFrame("OnPhotonJoinRoomFailed");
 			return true;
 		}
 		EnterRoom(r);

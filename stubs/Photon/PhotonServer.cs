@@ -151,6 +151,13 @@ public static class PhotonServer
 		return 0;
 	}
 
+	/// <summary>Makes the handler send this callback on the next frame.</summary>
+	internal static void NextFrame(string callback)
+	{
+		if (handler != null)
+			handler.callbacks.Add(callback);
+	}
+
 	/// <summary>Makes the handler finish the pending connect on the next frame.</summary>
 	internal static void ConnectNextFrame()
 	{
@@ -165,10 +172,11 @@ public static class PhotonServer
 	}
 }
 
-/// <summary>Runs the delayed work of the stand-in server (the connect, one frame later).</summary>
+/// <summary>Runs the delayed work of the stand-in server (the connect and a refused join, one frame later).</summary>
 public class PhotonHandler : MonoBehaviour
 {
 	internal int connectAfterFrame = -1;
+	internal List<string> callbacks = new List<string>();
 
 	void Update()
 	{
@@ -177,5 +185,9 @@ public class PhotonHandler : MonoBehaviour
 			connectAfterFrame = -1;
 			PhotonNetwork.FinishConnect();
 		}
+		string[] due = callbacks.ToArray();
+		callbacks.Clear();
+		foreach (string callback in due)
+			PhotonNetwork.SendMonoMessage(callback);
 	}
 }

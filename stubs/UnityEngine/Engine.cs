@@ -78,6 +78,13 @@ namespace UnityEngine
 
 		static void Frame()
 		{
+			// Destroys asked for between frames are done before any script runs, as at the end of the frame they were asked in.
+			while (pendingDestroy.Count > 0)
+			{
+				Object o = pendingDestroy[0];
+				pendingDestroy.RemoveAt(0);
+				DestroyNow(o);
+			}
 			inFrame = true;
 			frameCount++;
 			time += FrameTime * Time.timeScale;

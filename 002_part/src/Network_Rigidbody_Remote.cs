@@ -29,7 +29,7 @@ public class Network_Rigidbody_Remote : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-	
+		if(!_PhotonView.isMine) SyncedMovement();
 	}
 
 

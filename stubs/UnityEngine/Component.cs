@@ -7,26 +7,26 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		internal GameObject go;
+		internal GameObject host;
 
-		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public override string name { get { return go.name; } set { go.name = value; } }
+		public GameObject gameObject { get { return host; } }
+		public Transform transform { get { return host.transform; } }
+		public string tag { get { return host.tag; } set { host.tag = value; } }
+		public override string name { get { return host.name; } set { host.name = value; } }
 
-		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponent<T>() { return host.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return host.GetComponent(type); }
+		public Component GetComponent(string type) { return host.GetComponent(type); }
+		public Component GetComponentInChildren(Type type) { return host.GetComponentInChildren(type); }
+		public T GetComponentInChildren<T>() { return host.GetComponentInChildren<T>(); }
+		public T[] GetComponents<T>() { return host.GetComponents<T>(); }
+		public Component[] GetComponentsInChildren(Type type) { return host.GetComponentsInChildren(type); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return host.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+		public void SendMessage(string methodName) { host.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { host.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { host.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { host.SendMessage(methodName, value, options); }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
@@ -54,7 +54,7 @@ namespace UnityEngine
 				if (enabledFlag == value) return;
 				enabledFlag = value;
 				MonoBehaviour mb = this as MonoBehaviour;
-				if (mb != null && mb.awoken && go.activeInHierarchy && !value) Engine.Call(mb, "OnDisable");
+				if (mb != null && mb.awoken && host.activeInHierarchy && !value) Engine.Call(mb, "OnDisable");
 			}
 		}
 	}

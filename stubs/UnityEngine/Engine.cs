@@ -79,12 +79,7 @@ namespace UnityEngine
 		static void Frame()
 		{
 			// Destroys asked for between frames are done before any script runs, as at the end of the frame they were asked in.
-			while (pendingDestroy.Count > 0)
-			{
-				Object o = pendingDestroy[0];
-				pendingDestroy.RemoveAt(0);
-				DestroyNow(o);
-			}
+			DestroyPending();
 			inFrame = true;
 			frameCount++;
 			time += FrameTime * Time.timeScale;
@@ -111,7 +106,7 @@ namespace UnityEngine
 		static void Run(string method)
 		{
 			foreach (MonoBehaviour mb in Behaviours())
-				if (mb.started && mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, method);
+				if (mb.started && mb.enabled && !mb.destroyed && mb.host.activeInHierarchy) Call(mb, method);
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
@@ -121,13 +116,18 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
+			DestroyPending();
+			if (pendingLevel != null) LoadNow();
+		}
+
+		static void DestroyPending()
+		{
 			while (pendingDestroy.Count > 0)
 			{
 				Object o = pendingDestroy[0];
 				pendingDestroy.RemoveAt(0);
 				DestroyNow(o);
 			}
-			if (pendingLevel != null) LoadNow();
 		}
 
 		internal static void LoadLevel(string name, AsyncOperation operation)
@@ -231,8 +231,8 @@ namespace UnityEngine
 			if (comp != null)
 			{
 				MonoBehaviour mb = comp as MonoBehaviour;
-				if (mb != null && mb.awoken && mb.enabled && mb.go.activeInHierarchy) Call(mb, "OnDisable");
-				comp.go.components.Remove(comp);
+				if (mb != null && mb.awoken && mb.enabled && mb.host.activeInHierarchy) Call(mb, "OnDisable");
+				comp.host.components.Remove(comp);
 				coroutines.RemoveAll(co => co.owner == comp);
 			}
 			obj.destroyed = true;
@@ -353,7 +353,7 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray())
 			{
 				if (co.done || co.steppedAt >= frameCount) continue;
-				if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { Finish(co); continue; }
+				if (co.owner.destroyed || !co.owner.host.activeInHierarchy) { Finish(co); continue; }
 				object w = co.waitingFor;
 				if (w is WaitForSeconds && time < co.resumeAt - 1e-4) continue;
 				if (w is AsyncOperation && !((AsyncOperation)w).isDone) continue;

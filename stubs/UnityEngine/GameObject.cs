@@ -23,7 +23,7 @@ namespace UnityEngine
 		{
 			this.name = name;
 			ownTransform = new Transform();
-			ownTransform.go = this;
+			ownTransform.host = this;
 			components.Add(ownTransform);
 			Engine.objects.Add(this);
 		}
@@ -62,7 +62,7 @@ namespace UnityEngine
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
-			c.go = this;
+			c.host = this;
 			components.Add(c);
 			if (inScene && activeInHierarchy) Engine.Awake(c);
 			return c;

@@ -119,7 +119,7 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed) continue;
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
-				n.go = copy;
+				n.host = copy;
 				Behaviour b = n as Behaviour;
 				if (b != null) b.enabledFlag = ((Behaviour)c).enabledFlag;
 				copy.components.Add(n);
@@ -141,7 +141,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!own && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-					if (f.IsNotSerialized) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			}

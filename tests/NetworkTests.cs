@@ -231,6 +231,30 @@ public class NetworkTests : Scene
 		NoErrors();
 	}
 
+	// One scene after the other: the wolf chosen on the selection screen is the one the map spawns.
+	[Fact]
+	public void Chosen_wolf_is_the_one_spawned()
+	{
+		EncryptedPlayerPrefs.SetInt("WOLFONLINE_SELECT_WOLF_FIRST_FLAG", 1);
+		MainCamera(typeof(MoveScene));
+		WolfOnline_Select_Wolf select = Obj("Select").AddComponent<WolfOnline_Select_Wolf>();
+		select.wolf = new[] { Obj("w0"), Obj("w1"), Obj("w2") };
+		select.sprite_Blood = Enumerable.Range(0, 6).Select(i => Obj("b" + i)).ToArray();
+		select.Sprite_Select_Focus = Enumerable.Range(0, 4).Select(i => Obj("f" + i)).ToArray();
+		Frames(1);
+		select.Select_Wild_Wolf();
+		select.Button_Wolf_Select_3();
+		select.Button_Ok();
+		Frames(1);
+		Assert.Equal("WolfOnline_Map_Wild", Application.loadedLevelName);
+		Master_Join join = Join();
+		join.respawn_positions = new[] { join.respawn_positions[0], join.respawn_positions[0], join.respawn_positions[0] };
+		Prefab("2 wolf 3 Player", p => Add(p));
+		Frames(3);
+		Assert.NotNull(GameObject.Find("2 wolf 3 Player(Clone)"));
+		NoErrors();
+	}
+
 	[Theory]
 	[InlineData("WolfOnline_Map_Lava", "USER_MAX_COUNT_LAVA", 12, 12)]
 	[InlineData("WolfOnline_Map_Snow_Guardian", "USER_MAX_COUNT_SNOW_GUARDIAN", 0, 20)]

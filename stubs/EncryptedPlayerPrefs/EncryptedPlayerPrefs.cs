@@ -1,6 +1,6 @@
 // Stand-in for EncryptedPlayerPrefs (the Unity wiki's tamper check for PlayerPrefs). Written from the scripts' calls:
 // keys, GetInt/SetInt, GetFloat/SetFloat, GetString/SetString. The value is stored plainly under its key; beside it,
-// under key + "_encryption_check", a SHA-256 of the value, the key and one entry of the key table chosen from the key.
+// under key + "_encryption_check", a SHA-256 of the value, the key and the whole key table.
 // A read whose check fails (changed value, no check, or written under another key table) gives the default.
 using System;
 using System.Globalization;
@@ -19,14 +19,7 @@ public static class EncryptedPlayerPrefs
 
 	static string Check (string key, string type, string value)
 	{
-		string secret = "";
-		if (keys != null && keys.Length > 0)
-		{
-			int sum = 0;
-			foreach (char c in key)
-				sum += c;
-			secret = keys[sum % keys.Length] ?? "";
-		}
+		string secret = keys == null ? "" : string.Join(",", keys);
 		string all = type + "_" + key + "_" + secret + "_" + value;
 		return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(all))).ToLowerInvariant();
 	}

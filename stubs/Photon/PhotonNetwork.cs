@@ -215,7 +215,7 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current state: " + state);
 			return null;
 		}
-		return NetworkInstantiate(prefabName, position, rotation, localPlayer.ID, null);
+		return NetworkInstantiate(prefabName, position, rotation, localPlayer.ID);
 	}
 
 	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data)
@@ -225,14 +225,14 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client should be the MasterClient in a room.");
 			return null;
 		}
-		return NetworkInstantiate(prefabName, position, rotation, 0, data);
+		return NetworkInstantiate(prefabName, position, rotation, 0);
 	}
 
 	/// <summary>
 	/// Gives the prefab's views fresh ids owned by ownerId (0: scene), clones it so that Awake
 	/// already sees them, then puts the prefab's own values back.
 	/// </summary>
-	static GameObject NetworkInstantiate(string prefabName, Vector3 position, Quaternion rotation, int ownerId, object[] data)
+	static GameObject NetworkInstantiate(string prefabName, Vector3 position, Quaternion rotation, int ownerId)
 	{
 		GameObject prefab = Resources.Load(prefabName) as GameObject;
 		if (prefab == null)
@@ -248,15 +248,12 @@ public static class PhotonNetwork
 		}
 		int[] oldIds = new int[views.Length];
 		int[] oldOwners = new int[views.Length];
-		object[][] oldData = new object[views.Length][];
 		for (int i = 0; i < views.Length; i++)
 		{
 			oldIds[i] = views[i].viewID;
 			oldOwners[i] = views[i].ownerId;
-			oldData[i] = views[i].instantiationData;
 			views[i].viewID = PhotonServer.AllocateViewID(ownerId);
 			views[i].ownerId = ownerId;
-			views[i].instantiationData = data;
 		}
 		GameObject go;
 		try
@@ -269,7 +266,6 @@ public static class PhotonNetwork
 			{
 				views[i].viewID = oldIds[i];
 				views[i].ownerId = oldOwners[i];
-				views[i].instantiationData = oldData[i];
 			}
 		}
 		return go;

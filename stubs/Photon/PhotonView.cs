@@ -12,7 +12,6 @@ public class PhotonView : Photon.MonoBehaviour
 	public int viewID;
 	/// <summary>Actor number of the owner; 0 for scene views.</summary>
 	public int ownerId;
-	public object[] instantiationData;
 
 	public bool isSceneView { get { return viewID == 0 || ownerId == 0; } }
 

@@ -64,7 +64,7 @@ public class CombatTests : Scene
 	// ---- J17 Damage and rewards ----
 
 	[Fact]
-	public void Last_hit_rewards_the_hunter_with_points_exp_a_kill_and_a_level()
+	public void Last_hit_rewards_the_hunter_with_points_exp_a_kill_and_a_level_and_eating_levels_from_the_stored_grade()
 	{
 		Join(0);
 		Popups();
@@ -86,6 +86,10 @@ public class CombatTests : Scene
 		Assert.Equal(10f / 324, GameObject.FindWithTag("Progress Bar Ex").GetComponent<UISlider>().value, 5);
 		Assert.Equal("Lv01", h.GetComponent<ChatParticipant>().hudText_Grade.text);
 		Assert.Equal("Popup_Label_Point(Clone)", HUDRoot.go.transform.GetChild(0).name);
+		// The deer's own component never loaded a grade: it must level against the stored one (324).
+		EncryptedPlayerPrefs.SetFloat("PLAYER_EX", 100);
+		deer.SendMessage("Eat_Exp_Point");
+		Assert.Equal((143f, 1), (Flt("PLAYER_EX"), Int("PLAYER_GRADE")));
 		NoErrors();
 	}
 

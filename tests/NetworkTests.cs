@@ -120,7 +120,7 @@ public class NetworkTests : Scene
 		return Prefab(name, go =>
 		{
 			Add(go, typeof(CharacterController), typeof(NetSpy));
-			go.AddComponent<PlayerSound>().audio_clip = new[] { new AudioClip { name = "bark" } };
+			go.AddComponent<PlayerSound>().audio_clip = new[] { "bark", "eat", "howl" }.Select(n => new AudioClip { name = n }).ToArray();
 			Component c = go.AddComponent(controller);
 			Animation a = go.AddComponent<Animation>();
 			foreach (FieldInfo f in controller.GetFields().Where(f => f.FieldType == typeof(AnimationClip)))
@@ -440,7 +440,7 @@ public class NetworkTests : Scene
 	}
 
 	[Fact]
-	public void Remote_wolf_attack_effect_once_per_swing()
+	public void Remote_wolf_attack_effect_once_per_swing_and_howl_once()
 	{
 		GameObject prefab = Wolf();
 		prefab.GetComponent<ThirdPersonController>().attack_effect = new[] { Prefab("Claw", p => p.tag = "Claw") };
@@ -451,6 +451,10 @@ public class NetworkTests : Scene
 		Assert.Equal("bark", copy.GetComponent<AudioSource>().clip.name);
 		Frames(60);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Claw").Length);
+		copy.GetComponent<ThirdPersonController>()._characterState = CharacterState.howl;
+		Frames(1);
+		AudioSource src = copy.GetComponent<AudioSource>();
+		Assert.Equal(("howl", false), (src.clip.name, src.loop));
 		NoErrors();
 	}
 

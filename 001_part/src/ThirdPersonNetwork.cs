@@ -286,7 +286,7 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 					}else if (controllerScript._characterState == CharacterState.howl) {
 						if(!howl_flag){
 							howl_flag = true;
-							playerSound.SetAudioPlay(2, true);
+							playerSound.SetAudioPlay(2, false);
 						}	
 						this.GetComponent<Animation>().CrossFade (controllerScript.howlAnimation.name);
 					}

@@ -186,8 +186,8 @@ public class RPC_Damage : MonoBehaviour {
 	void _LevelUp () {
 		
 		bool _Set_HP_Full_flag = false;
-		player_ex_next = GetNeedEx (player_grade + 1);
 		player_grade = EncryptedPlayerPrefs.GetInt ("PLAYER_GRADE");
+		player_ex_next = GetNeedEx (player_grade + 1);
 
 		while (player_ex >= player_ex_next) {
 			if ( player_grade >= 75 ) {

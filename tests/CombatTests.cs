@@ -238,6 +238,16 @@ public class CombatTests : Scene
 	}
 
 	[Fact]
+	public void Dragon_with_the_default_100_hp_takes_a_500th_of_it_a_hit()
+	{
+		Join(0);
+		Attack_Animals_Dragon d = Dragon(100);
+		Frames(40);
+		d.SendMessage("Damage", 50f);
+		Assert.Equal(99.8f, d.health, 4);
+	}
+
+	[Fact]
 	public void Dragon_flying_takes_no_damage_and_after_180_s_leaves_without_the_reward()
 	{
 		Join(0);

@@ -107,7 +107,7 @@ public class HackTests : Scene
 		Receive(search, "Net_Rcv_Player_Data", Other, "Cheat", 0, 76, 0, 0, 0, 0, 0, "device");
 		Assert.Equal(new[] { "Rcv_And_Send_Player_Data Others", "Rcv_Player_Data " + Other, "Player_Quit " + Other }, Sent());
 		Assert.Equal(new object[] { PhotonNetwork.player }, PhotonServer.sent[0].args);
-		Assert.Equal(new object[] { PhotonNetwork.player, "Alpha", 2, 3, 4, 5, 6, 7, 8, SystemInfo.deviceUniqueIdentifier }, PhotonServer.sent[1].args);
+		Assert.Equal(new object[] { PhotonNetwork.player, "Alpha", 2, 3, 4, 5, 6, 7, 8, "" }, PhotonServer.sent[1].args);
 		Assert.DoesNotContain(Engine.gui, g => g.text == "Search_Player");
 		NoErrors();
 	}

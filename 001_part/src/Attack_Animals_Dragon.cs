@@ -97,8 +97,8 @@ public class Attack_Animals_Dragon : MonoBehaviour
 			health = health_Max;
 		}
         // Per-hit damage cap is a fixed fraction of max health, so any single hit removes at most
-        // 1/500 of it. With health_Max 50000 the cap is 100, and Damage casts it to int before
-        // applying it.
+        // 1/500 of it. With health_Max 50000 the cap is 100; with 100 it is 0.2, as Damage keeps
+        // the fraction.
         damage_max = health_Max / 500.0f;
 		_transform = transform;
 		dissolve.enabled = false;
@@ -349,7 +349,7 @@ public class Attack_Animals_Dragon : MonoBehaviour
 	public void Init_Dragon(){
 		status = 0;
 		attack_flag = true;
-		attack_triggers[1].enabled = true;
+		attack_triggers[1].enabled = false;
 		check_fly_time = 0;
 		currentWaypoint = 0;
 		check_time = 0;
@@ -541,7 +541,7 @@ public class Attack_Animals_Dragon : MonoBehaviour
     /// <summary>
     /// Damage that arrives after death is ignored, so Death is started only once.
     /// </summary>
-    public void  Damage(int _damage)
+    public void  Damage(float _damage)
 	{
 		if( status == -99 )
 			return;
@@ -551,7 +551,7 @@ public class Attack_Animals_Dragon : MonoBehaviour
 			return;
 
         if (_damage > damage_max)
-            _damage = (int)damage_max;
+            _damage = damage_max;
 
 		health -= _damage;
 		passive_flag = true;

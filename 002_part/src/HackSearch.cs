@@ -119,7 +119,7 @@ public partial class HackSearch : MonoBehaviour
 							_STATUS_LEVEL_2,
 							_STATUS_LEVEL_3,
 							_PLAYER_HONOR,
-							SystemInfo.deviceUniqueIdentifier
+							string.Empty
 						 );
 	}
 	

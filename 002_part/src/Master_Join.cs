@@ -145,7 +145,8 @@ public static int playerWhoIsIt = 0;
 		Debug.Log("PhotonNetwork.GetRoomList(): " + roomAry.Length);
 		foreach(RoomInfo roomInfo in PhotonNetwork.GetRoomList())
         {
-			// Total players over every listed room; it goes into the label before the random join.
+			// Total players over every listed room; it goes into the label before the random join,
+			// and again when the room list arrives.
 			player_count += roomInfo.playerCount;
 			Debug.Log("=================================");
 			Debug.Log("=================================");
@@ -176,10 +177,13 @@ public static int playerWhoIsIt = 0;
 		Debug.Log("OnReceivedRoomListUpdate=================================");
 		Debug.Log("=================================");
 		Debug.Log("roomInfo.Length: " + roomInfo.Length);
+		int player_count = 0;
 		foreach(RoomInfo roomInfo_each in roomInfo)
         {
+			player_count += roomInfo_each.playerCount;
 			Debug.Log("game: " + roomInfo_each.name);			
 		}
+		label.text = "Game server is online with " + player_count + " users playing";
 		
 		
 	}

@@ -168,6 +168,7 @@ public class RPC_Damage : MonoBehaviour {
 		if (hunter != null) {
 			Debug.Log ("Last_Damage================================" + hunter_viewID);
 			PhotonView _PhotonView = PhotonView.Find (hunter_viewID);
+			if (_PhotonView == null) return;
 			Debug.Log ("hunter_PhotonView: " + _PhotonView.gameObject.tag);
 			// 포인트 및 경험치 설정
 			if (_PhotonView.gameObject.tag == "Fantasy_AttackAnimal") {
@@ -355,7 +356,8 @@ public class RPC_Damage : MonoBehaviour {
 		player_ex += _exp;
 		EncryptedPlayerPrefs.SetFloat ("PLAYER_EX", player_ex);
 
-		EncryptedPlayerPrefs.SetInt ("PLAYER_KILL", EncryptedPlayerPrefs.GetInt ("PLAYER_KILL") + 1);
+		if (_tag != "Eatting")
+			EncryptedPlayerPrefs.SetInt ("PLAYER_KILL", EncryptedPlayerPrefs.GetInt ("PLAYER_KILL") + 1);
 
 		if (_tag == "Player") {
 			EncryptedPlayerPrefs.SetInt ("PLAYER_ASSIST_" + wolf_blood, EncryptedPlayerPrefs.GetInt ("PLAYER_ASSIST_" + wolf_blood) + 1);

@@ -22,6 +22,11 @@ public class ThreadedComponent : MonoBehaviour
 		thread.Abort();
 	}
 
+	void OnDestroy()
+	{
+		thread.Abort();
+	}
+
 	void ThreadWorker()
 	{
 		try

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J17-J21: damage and rewards, dragon, carcasses, respawn, prey and status.</summary>
+/// <summary>Damage and rewards, dragon, carcasses, respawn, prey and status.</summary>
 public class CombatTests : Scene
 {
 	/// <summary>Hears messages whose receivers are not in the code.</summary>
@@ -61,7 +61,7 @@ public class CombatTests : Scene
 		return w.AddComponent<RPC_Damage>();
 	}
 
-	// ---- J17 Damage and rewards ----
+	// ---- Damage and rewards ----
 
 	[Fact]
 	public void Last_hit_rewards_the_hunter_with_points_exp_a_kill_and_a_level_and_eating_levels_from_the_stored_grade()
@@ -158,7 +158,7 @@ public class CombatTests : Scene
 		NoErrors();
 	}
 
-	// ---- J18 Dragon boss ----
+	// ---- Dragon boss ----
 
 	static Attack_Animals_Dragon Dragon(int hp)
 	{
@@ -268,7 +268,7 @@ public class CombatTests : Scene
 		NoErrors();
 	}
 
-	// ---- J19 Carcasses ----
+	// ---- Carcasses ----
 
 	static Ragdoll_Animals Carcass(int owner, int id)
 	{
@@ -371,7 +371,7 @@ public class CombatTests : Scene
 		NoErrors();
 	}
 
-	// ---- J20 Death and respawn ----
+	// ---- Death and respawn ----
 
 	static GameObject Ragdoll(int owner, int id)
 	{
@@ -428,7 +428,7 @@ public class CombatTests : Scene
 		NoErrors();
 	}
 
-	// ---- J21 Prey and status ----
+	// ---- Prey and status ----
 
 	[Fact]
 	public void Eagle_dies_once_reports_the_hunt_and_leaves_a_ragdoll()

@@ -50,7 +50,7 @@ public class HackTests : Scene
 		return crawl;
 	}
 
-	// J23 Local hack check
+	// Local hack check
 
 	[Fact]
 	public void Hack_check_sets_PASS_at_the_hack_point()
@@ -92,7 +92,7 @@ public class HackTests : Scene
 		Assert.Equal("Mine", PhotonNetwork.room.name);
 	}
 
-	// J24 Remote hack search
+	// Remote hack search
 
 	[Fact]
 	public void Search_asks_answers_and_kicks()
@@ -148,7 +148,7 @@ public class HackTests : Scene
 		NoErrors();
 	}
 
-	// J25 Auto hack crawl
+	// Auto hack crawl
 
 	[Fact]
 	public void Crawl_joins_after_5_s_and_searches()

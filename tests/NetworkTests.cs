@@ -139,7 +139,7 @@ public class NetworkTests : Scene
 
 	static List<string> Got(GameObject go) { return go.GetComponent<NetSpy>().got; }
 
-	// J10 Server settings
+	// Server settings
 
 	[Fact]
 	public void Settings_are_stored_and_acted_on()
@@ -190,7 +190,7 @@ public class NetworkTests : Scene
 		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("DRAGON_HP"));
 	}
 
-	// J11 Room count
+	// Room count
 
 	[Theory, InlineData(1), InlineData(0)]
 	public void Room_count_only_with_NETWORK(int network)
@@ -203,7 +203,7 @@ public class NetworkTests : Scene
 		NoErrors();
 	}
 
-	// J12 Matchmaking
+	// Matchmaking
 
 	[Fact]
 	public void Matchmaking_joins_spawns_and_announces()
@@ -335,7 +335,7 @@ public class NetworkTests : Scene
 		NoErrors();
 	}
 
-	// J13 Quick connect
+	// Quick connect
 
 	[Theory, InlineData(0), InlineData(2)]
 	public void Quick_connect_spawns_tiger(int others)
@@ -362,7 +362,7 @@ public class NetworkTests : Scene
 		Assert.Equal(new[] { taken ? "JoinedLobby" : "Joined" }, Engine.gui.Select(g => g.text));
 	}
 
-	// J14 Wolf sync
+	// Wolf sync
 
 	[Fact]
 	public void Wolf_stream_drives_remote_copy()
@@ -458,7 +458,7 @@ public class NetworkTests : Scene
 		NoErrors();
 	}
 
-	// J15 Animal player sync
+	// Animal player sync
 
 	[Fact]
 	public void Animal_sync()
@@ -501,7 +501,7 @@ public class NetworkTests : Scene
 		NoErrors();
 	}
 
-	// J16 Remote upkeep
+	// Remote upkeep
 
 	[Fact]
 	public void Remote_upkeep()

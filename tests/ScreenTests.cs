@@ -96,10 +96,10 @@ public class ScreenTests : Scene
 		return s;
 	}
 
-	// ---- J1 Wolf selection ----
+	// ---- Wolf selection ----
 
 	[Fact]
-	public void J1_first_visit_picks_a_lineage_stores_the_choice_and_goes_to_the_tutorial()
+	public void First_visit_picks_a_lineage_stores_the_choice_and_goes_to_the_tutorial()
 	{
 		Cam();
 		WolfOnline_Select_Wolf s = Select();
@@ -162,10 +162,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J2 Map travel ----
+	// ---- Map travel ----
 
 	[Fact]
-	public void J2_map_button_moves_to_its_map_while_the_banner_stays_hidden()
+	public void Map_button_moves_to_its_map_while_the_banner_stays_hidden()
 	{
 		Cam();
 		BannerView banner = Banner();
@@ -200,10 +200,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J3 Stats and level up ----
+	// ---- Stats and level up ----
 
 	[Fact]
-	public void J3_info_fills_the_stats_and_a_level_up_raises_the_skill_and_tells_the_player()
+	public void Info_fills_the_stats_and_a_level_up_raises_the_skill_and_tells_the_player()
 	{
 		P.SetString("USER_ID", "Rex");
 		P.SetInt("WOLF_BLOOD", 1);
@@ -279,10 +279,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J4 Notices ----
+	// ---- Notices ----
 
 	[Fact]
-	public void J4_purchase_notice_speaks_german_and_Yes_goes_to_the_shop_once_and_best_player_closes()
+	public void Purchase_notice_speaks_german_and_Yes_goes_to_the_shop_once_and_best_player_closes()
 	{
 		Application.systemLanguage = SystemLanguage.German;
 		MainCamera(typeof(Rec));
@@ -302,10 +302,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J5 Network lost ----
+	// ---- Network lost ----
 
 	[Fact]
-	public void J5_network_popup_clears_the_screen_and_offers_reload_or_main()
+	public void Network_popup_clears_the_screen_and_offers_reload_or_main()
 	{
 		Application.LoadLevel("WolfOnline_Map_Lava");
 		Application.systemLanguage = SystemLanguage.Italian;
@@ -326,10 +326,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J6 Update prompt ----
+	// ---- Update prompt ----
 
 	[Fact]
-	public void J6_update_prompt_hides_the_buttons_and_Yes_opens_the_store_page()
+	public void Update_prompt_hides_the_buttons_and_Yes_opens_the_store_page()
 	{
 		GameObject buttons = Obj("Buttons");
 		UILabel label = Content<Popup_Server>(out GameObject popup);
@@ -364,10 +364,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J7 Popup opening ----
+	// ---- Popup opening ----
 
 	[Fact]
-	public void J7_Create_Map_opens_one_map_popup_under_the_root_and_hides_the_hud()
+	public void Create_Map_opens_one_map_popup_under_the_root_and_hides_the_hud()
 	{
 		Cam();
 		BannerView banner = Banner();
@@ -409,10 +409,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J8 Point shop ----
+	// ---- Point shop ----
 
 	[Fact]
-	public void J8_shop_disconnects_shows_prices_and_a_completed_purchase_adds_its_points()
+	public void Shop_disconnects_shows_prices_and_a_completed_purchase_adds_its_points()
 	{
 		Connect();
 		BannerView banner = Banner();
@@ -453,10 +453,10 @@ public class ScreenTests : Scene
 		NoErrors();
 	}
 
-	// ---- J9 Scene change ----
+	// ---- Scene change ----
 
 	[Fact]
-	public void J9_Move_Scene_fades_disconnects_waits_2s_for_the_loading_prefab_and_loads_once()
+	public void Move_Scene_fades_disconnects_waits_2s_for_the_loading_prefab_and_loads_once()
 	{
 		Connect();
 		GameObject cam = MainCamera(typeof(MoveScene));

@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J22 HUD, J26-J30 small parts.</summary>
+/// <summary>The HUD and the small parts.</summary>
 public class SmallPartsTests : Scene
 {
 	static float? Bar() { return Engine.gui.Where(g => g.kind == "DrawTexture").Select(g => (float?)g.rect.width).FirstOrDefault(); }

@@ -133,8 +133,4 @@ public class CharacterHUD : MonoBehaviour {
 		    target = (Transform)ra.GetComponent(typeof(Transform));
 	    }
 	}
-
-	public virtual void Main () {
-	
-	}
 }

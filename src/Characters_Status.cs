@@ -2,14 +2,9 @@ using UnityEngine;
 
 [System.Serializable]
 public class Characters_Status : MonoBehaviour {
-	public float hp; 
-	public float hpmax;
+	public float hp = 100;
+	public float hpmax = 100;
 	public GameObject BloodEffect;
-	
-	public Characters_Status () {
-		hp = 100;
-		hpmax = 100;
-	}
 	
 	public virtual void Start()
 	{
@@ -29,9 +24,5 @@ public class Characters_Status : MonoBehaviour {
 		if(hp <= 0){
 			Camera.main.SendMessage("Set_GameOver", true, SendMessageOptions.DontRequireReceiver);
 		}
-	}
-
-	public virtual void Main () {
-	
 	}
 }

@@ -2,9 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class Cube : MonoBehaviour {
-	public Cube () {
-	}
-	
 	public virtual void OnTriggerExit(Collider other)
 	{
 		if(other.transform.root.tag == "Player")
@@ -21,9 +18,5 @@ public class Cube : MonoBehaviour {
 			}
 			Camera.mainCamera.SendMessage("Move_Scene", "Life Of Black Tiger Scene Snow", SendMessageOptions.DontRequireReceiver);
 		}
-	}
-
-	public virtual void Main () {
-	
 	}
 }

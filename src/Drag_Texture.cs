@@ -3,9 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class Drag_Texture : MonoBehaviour {
 	public bool check_screen_width = false;
-	public Drag_Texture () {
-	}
-	
 	public virtual void Start()
 	{
 		Rect rect;
@@ -43,9 +40,5 @@ public class Drag_Texture : MonoBehaviour {
 		rect = guiTexture.pixelInset;
 		rect.y = y;
 		guiTexture.pixelInset = rect;
-	}
-
-	public virtual void Main () {
-	
 	}
 }

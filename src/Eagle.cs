@@ -7,9 +7,6 @@ public class Eagle : MonoBehaviour {
 	public GameObject ragdoll;
 	private GameObject player;
 	
-	public Eagle () {
-	}
-	
 	public virtual void Start()
 	{
 		player = GameObject.FindWithTag("Player");
@@ -41,9 +38,5 @@ public class Eagle : MonoBehaviour {
 		}
 		Instantiate(ragdoll, transform.position, transform.rotation);
 		Destroy(this.gameObject);
-	}
-
-	public virtual void Main () {
-	
 	}
 }

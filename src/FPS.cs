@@ -7,9 +7,6 @@ public class FPS : MonoBehaviour {
 	private int frames = 0;
 	private float timeleft;
 	
-	public FPS () {
-	}
-	
 	public virtual void Start()
 	{
 		// Disables itself when there is no GUIText.
@@ -25,9 +22,5 @@ public class FPS : MonoBehaviour {
 	
 	public virtual void Update()
 	{
-	}
-
-	public virtual void Main () {
-	
 	}
 }

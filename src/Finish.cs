@@ -9,9 +9,6 @@ public class Finish : MonoBehaviour {
 	public float delay_time = 10;
 	private float finish_time;
 	
-	public Finish () {
-	}
-	
 	public virtual void Start()
 	{
 		// Throws here unless both Player and OurWolf exist at Start.
@@ -58,9 +55,5 @@ public class Finish : MonoBehaviour {
 	public virtual float Distance()
 	{
 		return (target_0.position - target_1.position).magnitude;
-	}
-
-	public virtual void Main () {
-	
 	}
 }

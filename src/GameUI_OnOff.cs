@@ -4,9 +4,6 @@ using UnityEngine;
 public class GameUI_OnOff : MonoBehaviour {
 	private GameObject gameUI;
 	
-	public GameUI_OnOff () {
-	}
-	
 	public virtual void Awake()
 	{
 		// GameObject.Find skips inactive objects, so GameUI must be active at Awake.
@@ -17,9 +14,5 @@ public class GameUI_OnOff : MonoBehaviour {
 	{
 		Debug.Log(("+++++++++++Set_GameUI_OnOff : " + flag));
 		gameUI.SetActive(flag);
-	}
-
-	public virtual void Main () {
-	
 	}
 }

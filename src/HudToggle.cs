@@ -2,8 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class HudToggle : MonoBehaviour {
-	public HudToggle () {}
-	
 	public virtual void CharacterHUD_SetOnOff(bool flag)
 	{
 		Debug.Log(("+++++++++++++++++++++CharacterHUD_SetOnOff : " + flag));
@@ -50,9 +48,5 @@ public class HudToggle : MonoBehaviour {
 			ri[index].onOff_Flag = flag;
 			++index;
 		}
-	}
-
-	public virtual void Main () {
-	
 	}
 }

@@ -8,10 +8,6 @@ public class LoadParticle : MonoBehaviour {
 	private float load_time = 1.3f;
 	private float create_time;
 	
-	public LoadParticle () {
-	load_time = 1.3f;
-	}
-	
 	public virtual System.Collections.IEnumerator Start()
 	{
 		create_time = Time.time;
@@ -32,9 +28,5 @@ public class LoadParticle : MonoBehaviour {
 			Instantiate(particle, transform.position, transform.rotation);
 			create_time = Time.time;
 		}
-	}
-
-	public virtual void Main () {
-	
 	}
 }

@@ -7,9 +7,6 @@ public class Loading : MonoBehaviour {
 	private int loading_count = 0;
 	private bool loading_flag = false;
 	
-	public Loading () {
-	}
-	
 	public virtual void Start()
 	{
 		transform.position = new Vector3(0.5f, 0.5f, 11);
@@ -39,9 +36,5 @@ public class Loading : MonoBehaviour {
 	
 	public virtual void Move_Scene(string scene)
 	{
-	}
-
-	public virtual void Main () {
-	
 	}
 }

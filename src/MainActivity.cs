@@ -5,18 +5,11 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 public class MainActivity : MonoBehaviour {
-	public MainActivity () {
-	}
-	
 	public virtual void Start()
 	{
 	}
 	
 	public virtual void Update()
 	{
-	}
-
-	public virtual void Main () {
-	
 	}
 }

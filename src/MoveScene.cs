@@ -6,9 +6,6 @@ public class MoveScene : MonoBehaviour {
 	public GameObject loading_process;
 	private bool key_flag = false;
 	
-	public MoveScene () {
-	}
-	
 	public virtual System.Collections.IEnumerator Move_Scene(string scene)
 	{
 		// key_flag is never cleared, so only the first call on this object loads a scene.
@@ -36,9 +33,5 @@ public class MoveScene : MonoBehaviour {
 		}
 		AsyncOperation async = Application.LoadLevelAsync(scene);
 		yield return async;
-	}
-
-	public virtual void Main () {
-	
 	}
 }

@@ -168,8 +168,6 @@ public class Attack_Animals_Dragon : MonoBehaviour
             {
                 Set_Animation(walkAnimation, 1);
 				RotateTowardsPosition(freePosition, 120);
-				int gravity = -10;
-				Vector3 MoveVector = this.transform.TransformDirection(Vector3.forward) + new Vector3(0, gravity, 0);
 				rigidbody.MovePosition(transform.position + transform.TransformDirection(Vector3.forward) * walk_speed * Time.deltaTime);					// 전진 코드
             }
 		}
@@ -302,8 +300,8 @@ public class Attack_Animals_Dragon : MonoBehaviour
 
 			if( WaypointCam.waypoints.Length > 0 )
 			{
-				Vector3 relative = transform.InverseTransformPoint( new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z) );
-				Vector3 direction = new Vector3(WaypointCam.waypoints[currentWaypoint].position.x, WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z) - transform.position;
+				Vector3 relative = transform.InverseTransformPoint( WaypointCam.waypoints[currentWaypoint].position );
+				Vector3 direction = WaypointCam.waypoints[currentWaypoint].position - transform.position;
 				Quaternion rotation = Quaternion.LookRotation(direction);
 				transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * smooth);
 				
@@ -330,8 +328,7 @@ public class Attack_Animals_Dragon : MonoBehaviour
 
 						GameObject dragonPath = GameObject.Find("Dragon Waypoint");
 						if( dragonPath ) {
-							int tempRot = Mathf.Clamp(30, -180, 180);
-							dragonPath.gameObject.transform.Rotate(0, tempRot, 0);
+							dragonPath.transform.Rotate(0, 30, 0);
 						}
 						effect_Sound.Effect_Sound_Stop();
 					}
@@ -356,11 +353,9 @@ public class Attack_Animals_Dragon : MonoBehaviour
 		fly_Animation_flag = false;
 		// The position is snapped to a fixed ground height after flight. The x and z coordinates
 		// are kept.
-		float flag = -1.077452f;
 		Vector3 tempVector = transform.position;
-		flag = tempVector.y = flag;
-		Vector3 temp1 = tempVector;
-		transform.position = temp1;
+		tempVector.y = -1.077452f;
+		transform.position = tempVector;
 	}
 
 	public void Flying_End(){
@@ -441,10 +436,10 @@ public class Attack_Animals_Dragon : MonoBehaviour
         }
 	}
 
-	public Transform Swap_Target(GameObject taget_0 , GameObject taget_1){
-		Vector3 t_pos_0 = _transform.position -  taget_0.gameObject.transform.position;
-		Vector3 t_pos_1 = _transform.position -  taget_1.gameObject.transform.position;
-		GameObject temp_target = t_pos_0.magnitude <= t_pos_1.magnitude ?taget_0:taget_1;
+	public Transform Swap_Target(GameObject target_0 , GameObject target_1){
+		Vector3 t_pos_0 = _transform.position -  target_0.gameObject.transform.position;
+		Vector3 t_pos_1 = _transform.position -  target_1.gameObject.transform.position;
+		GameObject temp_target = t_pos_0.magnitude <= t_pos_1.magnitude ?target_0:target_1;
 		return temp_target.transform;
 	}
 
@@ -463,8 +458,6 @@ public class Attack_Animals_Dragon : MonoBehaviour
 
 			direction = this.transform.TransformDirection(Vector3.forward * Mathf.Clamp01((90 - angle) / 90));
 
-			int gravity = -10;
-			Vector3 MoveVector = this.transform.TransformDirection(Vector3.forward) + new Vector3(0, gravity, 0);
 			rigidbody.MovePosition(transform.position + transform.TransformDirection(Vector3.forward) * run_speed * Time.deltaTime);					// 전진 코드
 
 			Vector3 relative = _transform.position - target.position;
@@ -570,7 +563,7 @@ public class Attack_Animals_Dragon : MonoBehaviour
 	{
 		if (BloodEffect)
 		{
-			GameObject temp = Instantiate(BloodEffect, _transform.position + Vector3.up * 1.5f, _transform.rotation) as GameObject;
+			Instantiate(BloodEffect, _transform.position + Vector3.up * 1.5f, _transform.rotation);
 		}
 	}
 
@@ -658,8 +651,8 @@ public class Attack_Animals_Dragon : MonoBehaviour
 
     public float Angle()
     {
-        Vector3 str = this.transform.InverseTransformPoint(target.position);
-        return Mathf.Atan2(str.x, str.z) * Mathf.Rad2Deg;
+        Vector3 relative = this.transform.InverseTransformPoint(target.position);
+        return Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
     }
 
     public void Set_Animation(AnimationClip animation_clip, float animation_speed)

@@ -128,9 +128,9 @@ public class CharacterHUD : MonoBehaviour {
 	}
 	
 	public virtual void Search_Player (){
-	    GameObject ra = GameObject.FindGameObjectWithTag("Player");
-	    if(ra){
-		    target = (Transform)ra.GetComponent(typeof(Transform));
+	    GameObject player = GameObject.FindGameObjectWithTag("Player");
+	    if(player){
+		    target = (Transform)player.GetComponent(typeof(Transform));
 	    }
 	}
 }

@@ -8,37 +8,31 @@ public class Drag_Texture : MonoBehaviour {
 		Rect rect;
 		if(check_screen_width == true)
 		{
-			int width = Screen.width;
 			rect = guiTexture.pixelInset;
-			rect.width = width;
+			rect.width = Screen.width;
 			guiTexture.pixelInset = rect;
 			// Centers a full-width inset; integer division drops the odd pixel.
-			int x = (-(Screen.width) / 2);
 			rect = guiTexture.pixelInset;
-			rect.x = x;
+			rect.x = -Screen.width / 2;
 			guiTexture.pixelInset = rect;
 		}
 		else
 		{
 			// Widths are authored for a 480-wide screen, e.g. 100 px at 960 wide becomes 200 px,
 			// then x = -100 centers it.
-			float width = (guiTexture.pixelInset.width * (Screen.width / 480f));
 			rect = guiTexture.pixelInset;
-			rect.width = width;
+			rect.width = rect.width * (Screen.width / 480f);
 			guiTexture.pixelInset = rect;
-			float x = (-(guiTexture.pixelInset.width) / 2f);
 			rect = guiTexture.pixelInset;
-			rect.x = x;
+			rect.x = -rect.width / 2f;
 			guiTexture.pixelInset = rect;
 		}
 		// Height and y scale from a 320-high reference in the same way.
-		float height = (guiTexture.pixelInset.height * (Screen.height / 320f));
 		rect = guiTexture.pixelInset;
-		rect.height = height;
+		rect.height = rect.height * (Screen.height / 320f);
 		guiTexture.pixelInset = rect;
-		float y = (guiTexture.pixelInset.y * (Screen.height / 320f));
 		rect = guiTexture.pixelInset;
-		rect.y = y;
+		rect.y = rect.y * (Screen.height / 320f);
 		guiTexture.pixelInset = rect;
 	}
 }

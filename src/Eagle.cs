@@ -14,7 +14,7 @@ public class Eagle : MonoBehaviour {
 	
 	public virtual void Damage(int _damage)
 	{
-		Debug.Log(("Damage: " + _damage));
+		Debug.Log("Damage: " + _damage);
 		// Any damage amount kills.
 		Death();
 	}

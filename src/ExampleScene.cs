@@ -7,12 +7,12 @@ public class ExampleScene : MonoBehaviour
 	public void Update()
 	{
 		// Player movement
-		transform.Translate(Vector3.up * (((Input.GetKey(KeyCode.W)==true)?(1):(0)) - ((Input.GetKey(KeyCode.S)==true)?(1):(0))) / 2.0f, Space.Self);
-		transform.Translate(Vector3.right * (((Input.GetKey(KeyCode.D)==true)?(1):(0)) - ((Input.GetKey(KeyCode.A)==true)?(1):(0))) / 2.0f, Space.Self);
-		transform.Translate(Vector3.forward * (((Input.GetKey(KeyCode.Space)==true)?(1):(0)) - ((Input.GetKey(KeyCode.LeftAlt)==true)?(1):(0))) / 2.0f, Space.Self);
+		transform.Translate(Vector3.up * ((Input.GetKey(KeyCode.W)?1:0) - (Input.GetKey(KeyCode.S)?1:0)) / 2.0f, Space.Self);
+		transform.Translate(Vector3.right * ((Input.GetKey(KeyCode.D)?1:0) - (Input.GetKey(KeyCode.A)?1:0)) / 2.0f, Space.Self);
+		transform.Translate(Vector3.forward * ((Input.GetKey(KeyCode.Space)?1:0) - (Input.GetKey(KeyCode.LeftAlt)?1:0)) / 2.0f, Space.Self);
 		// Turns 1 degree per frame while an arrow key is held.
-		transform.Rotate(Vector3.up * (((Input.GetKey(KeyCode.RightArrow)==true)?(1):(0)) - ((Input.GetKey(KeyCode.LeftArrow)==true)?(1):(0))), Space.Self);
-		transform.Rotate(Vector3.right * (((Input.GetKey(KeyCode.DownArrow)==true)?(1):(0)) - ((Input.GetKey(KeyCode.UpArrow)==true)?(1):(0))), Space.Self);
+		transform.Rotate(Vector3.up * ((Input.GetKey(KeyCode.RightArrow)?1:0) - (Input.GetKey(KeyCode.LeftArrow)?1:0)), Space.Self);
+		transform.Rotate(Vector3.right * ((Input.GetKey(KeyCode.DownArrow)?1:0) - (Input.GetKey(KeyCode.UpArrow)?1:0)), Space.Self);
 	}
 
 	public void OnGUI()
@@ -24,7 +24,7 @@ public class ExampleScene : MonoBehaviour
 		{
 			// The integer Random.Range excludes its maximum, so positions are whole numbers and x
 			// runs from -100 to 39.
-			Transform newEnemy = (Transform)Instantiate(enemy, new Vector3(Random.Range(-100, 40), Random.Range(-100, 100), Random.Range(-100, 100)), Quaternion.identity);
+			Instantiate(enemy, new Vector3(Random.Range(-100, 40), Random.Range(-100, 100), Random.Range(-100, 100)), Quaternion.identity);
 		}
 
 		GUILayout.Label("Blind Spot");

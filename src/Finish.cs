@@ -46,7 +46,7 @@ public class Finish : MonoBehaviour {
 			Camera.main.SendMessage("Mission_Accomplished", SendMessageOptions.DontRequireReceiver);
 			finish_flag = false;
 		}
-		else if(((Time.time > (finish_time + delay_time)) && (distance < Distance()))){
+		else if(Time.time > finish_time + delay_time && distance < Distance()){
 			Camera.main.SendMessage("Set_GameOver", true, SendMessageOptions.DontRequireReceiver);
 			finish_flag = false;
 		}

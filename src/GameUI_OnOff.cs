@@ -12,7 +12,7 @@ public class GameUI_OnOff : MonoBehaviour {
 	
 	public virtual void Set_GameUI_OnOff(bool flag)
 	{
-		Debug.Log(("+++++++++++Set_GameUI_OnOff : " + flag));
+		Debug.Log("+++++++++++Set_GameUI_OnOff : " + flag);
 		gameUI.SetActive(flag);
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class HudToggle : MonoBehaviour {
 	public virtual void CharacterHUD_SetOnOff(bool flag)
 	{
-		Debug.Log(("+++++++++++++++++++++CharacterHUD_SetOnOff : " + flag));
+		Debug.Log("+++++++++++++++++++++CharacterHUD_SetOnOff : " + flag);
 		if(flag)
 		{
 			GameObject go = GameObject.FindWithTag("Player");
@@ -12,7 +12,7 @@ public class HudToggle : MonoBehaviour {
 			{
 				// Showing is refused while the player is on a ragdoll layer; hiding always goes
 				// ahead.
-				if((((go.layer == LayerMask.NameToLayer("Ragdoll")) || (go.layer == LayerMask.NameToLayer("Ragdoll_No_Eat")))))
+				if(go.layer == LayerMask.NameToLayer("Ragdoll") || go.layer == LayerMask.NameToLayer("Ragdoll_No_Eat"))
 				{
 					return;
 				}
@@ -40,12 +40,12 @@ public class HudToggle : MonoBehaviour {
 	public virtual void CharacterHUD_OnOff(bool flag)
 	{
 		// Only HUDs present now are changed; ones created later keep their own flag.
-		CharacterHUD[] ri = Object.FindObjectsOfType(typeof(CharacterHUD)) as CharacterHUD[];
+		CharacterHUD[] huds = Object.FindObjectsOfType(typeof(CharacterHUD)) as CharacterHUD[];
 		int index = 0;
-		int count = ri.Length;
+		int count = huds.Length;
 		while(index < count)
 		{
-			ri[index].onOff_Flag = flag;
+			huds[index].onOff_Flag = flag;
 			++index;
 		}
 	}

@@ -59,7 +59,7 @@ public class Load_Server_Info : MonoBehaviour
 				{
 					if(levelsItens.Name == "SERVER_VERSION_ANDROID")
 					{
-						string server_version_android = System.Convert.ToString(levelsItens.InnerText).Trim();
+						string server_version_android = levelsItens.InnerText.Trim();
 						
 						Debug.Log("SERVER_VERSION_ANDROID: "+server_version_android);
 						
@@ -70,7 +70,7 @@ public class Load_Server_Info : MonoBehaviour
 					}
 					else if(levelsItens.Name == "SERVER_VERSION_IOS")
 					{
-						string server_version_ios = System.Convert.ToString(levelsItens.InnerText).Trim();
+						string server_version_ios = levelsItens.InnerText.Trim();
 						
 						Debug.Log("SERVER_VERSION_IOS: "+server_version_ios);
 						
@@ -341,7 +341,7 @@ public class Load_Server_Info : MonoBehaviour
 				{
 					if(levelsItens.Name == "USER_"+count)
 					{
-						string deviceUniqueIdentifier = System.Convert.ToString(levelsItens.InnerText).Trim();
+						string deviceUniqueIdentifier = levelsItens.InnerText.Trim();
 						Debug.Log("USER_LOAD: "+deviceUniqueIdentifier);
 						Debug.Log("USER_SYSTEM: "+SystemInfo.deviceUniqueIdentifier);
 						

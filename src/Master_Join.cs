@@ -138,7 +138,6 @@ public static int playerWhoIsIt = 0;
 	void OnJoinedLobby()
 	{
 		Debug.Log("OnJoinedLobby");	
-		string label_txt="";
 		int player_count = 0;	
 		
 		RoomInfo[] roomAry = PhotonNetwork.GetRoomList();
@@ -152,8 +151,7 @@ public static int playerWhoIsIt = 0;
 			Debug.Log("=================================");
 			Debug.Log("game: " + roomInfo.name);			
 		}
-		label_txt = "Game server is online with " + player_count + " users playing";
-		label.text = label_txt;
+		label.text = "Game server is online with " + player_count + " users playing";
 		// When no room can be joined, OnPhotonRandomJoinFailed creates one.
 		PhotonNetwork.JoinRandomRoom();
 	}
@@ -329,12 +327,12 @@ public static int playerWhoIsIt = 0;
 	/// </summary>
 	[RPC]	void Master_Join_Set_User_ID(int target , string ID){
 		Debug.Log("Master_Join_Set_User_ID");
-		PhotonView[] PhotonView= FindObjectsOfType(typeof(PhotonView)) as PhotonView[];
-		foreach (PhotonView obj in PhotonView)
+		PhotonView[] photon_views= FindObjectsOfType(typeof(PhotonView)) as PhotonView[];
+		foreach (PhotonView obj in photon_views)
 		{
 	        if(obj.ownerId == target){
 				Debug.Log("Master_Join_Set_User_ID: " + obj.gameObject.name); 
-				ChatParticipant chatParticipant = obj.gameObject.GetComponentInChildren<ChatParticipant>() as ChatParticipant;
+				ChatParticipant chatParticipant = obj.gameObject.GetComponentInChildren<ChatParticipant>();
 				Debug.Log("chatParticipant==========" + chatParticipant);
 				
 				break;
@@ -353,9 +351,9 @@ public static int playerWhoIsIt = 0;
 		Debug.Log("OnMasterClientSwitched");
 		if(PhotonNetwork.isMasterClient){
 			
-			GameObject pop =  GameObject.Find("Admob");
-			if(pop){
-				 pop.SendMessage("DestroyBannerView",SendMessageOptions.DontRequireReceiver);
+			GameObject admob =  GameObject.Find("Admob");
+			if(admob){
+				 admob.SendMessage("DestroyBannerView",SendMessageOptions.DontRequireReceiver);
 			}
 			
 		}
@@ -392,7 +390,7 @@ public static int playerWhoIsIt = 0;
 		int ran =	UnityEngine.Random.Range(1,t.Length);
 		
 		// The camera gets the spawn point's yaw and a fixed 20.
-		Vector2 temp = new Vector2((float)t[ran].eulerAngles.y,20.0f);
+		Vector2 temp = new Vector2(t[ran].eulerAngles.y,20.0f);
 		Camera.main.SendMessage("Set_originRotation",temp,SendMessageOptions.DontRequireReceiver);
 		
 		
@@ -452,7 +450,7 @@ public static int playerWhoIsIt = 0;
 	void Set_Notice_Network(){
 
 		// At most one popup at a time, and none while a scene move is under way.
-		GameObject Popup_Network = GameObject.FindWithTag("Popup_Network") as GameObject;
+		GameObject Popup_Network = GameObject.FindWithTag("Popup_Network");
 		if(Popup_Network){
 			return;
 			

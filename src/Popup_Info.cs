@@ -125,8 +125,8 @@ public class Popup_Info : MonoBehaviour {
 
 	bool Check_Information()
 	{
-		GameObject pop_notice = GameObject.FindWithTag("Popup_Infomation");
-		if(pop_notice == null)return false;
+		GameObject pop_information = GameObject.FindWithTag("Popup_Infomation");
+		if(pop_information == null)return false;
 		
 		return true;
 	}

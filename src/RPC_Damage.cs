@@ -249,8 +249,7 @@ public class RPC_Damage : MonoBehaviour {
 	}
 
 	int GetNeedEx(int level) {
-		int _next_ex = System.Convert.ToInt32 (3 * ((4 * (level * level * level)) + (5 * (level * level)) + (25 * level) + 6));
-		return _next_ex;
+		return 3 * ((4 * (level * level * level)) + (5 * (level * level)) + (25 * level) + 6);
 	}
 
 	private void Update_Info () {
@@ -331,10 +330,10 @@ public class RPC_Damage : MonoBehaviour {
 	}
 
 	void Show_Point ( string _point ) {
-		GameObject obj_Capsule_Explosion = Instantiate (Resources.Load ("Popup_Label_Point"), Vector3.zero, Quaternion.identity) as GameObject;
-		obj_Capsule_Explosion.SendMessage ("Set_Text", _point, SendMessageOptions.DontRequireReceiver);
+		GameObject popup_label_point = Instantiate (Resources.Load ("Popup_Label_Point"), Vector3.zero, Quaternion.identity) as GameObject;
+		popup_label_point.SendMessage ("Set_Text", _point, SendMessageOptions.DontRequireReceiver);
 
-		NGUITools.AddChild_NoCreateObject (HUDRoot.go, obj_Capsule_Explosion);
+		NGUITools.AddChild_NoCreateObject (HUDRoot.go, popup_label_point);
 	}
 
 	[RPC]

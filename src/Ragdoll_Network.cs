@@ -84,8 +84,7 @@ public class Ragdoll_Network : MonoBehaviour {
 			if ( gameObject.tag == "Player" ) {
 				float _time_now = time_destroy_start + time_destroy_max - Time.time;
 
-				string _text = "Respawn: " + ((int)( _time_now ) );
-				label_count.text = _text;
+				label_count.text = "Respawn: " + (int)_time_now;
 
 				if (Time.time >= time_destroy_start + time_destroy_max) {
 					Set_ExtraShaders_Dissolve (true);

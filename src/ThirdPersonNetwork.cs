@@ -106,9 +106,9 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 			}
 			
 			// Removed at once on remote copies, so only the received position moves them.
-			CharacterController  controller_enermy=(CharacterController)GetComponent(typeof(CharacterController));
-			if(controller_enermy)
-				Object.DestroyImmediate(controller_enermy);
+			CharacterController  controller_enemy=(CharacterController)GetComponent(typeof(CharacterController));
+			if(controller_enemy)
+				Object.DestroyImmediate(controller_enemy);
 			
 			// Adding the view ID gives each remote copy its own name.
 			this.gameObject.name += photonView.viewID;
@@ -161,10 +161,10 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 		// Write Outgoing Stream Data
 		if (stream.isWriting){
 			//Send controller input for others
-			stream.SendNext((CharacterState)controllerScript._characterState);
-			stream.SendNext((int)controllerScript.attack_animation_cur ); // 어떤 공격인지 보낸다
-			stream.SendNext((float)controllerScript.hp ); // 체력을 보낸다.
-			stream.SendNext((float)controllerScript.hpmax ); // 체력을 보낸다.
+			stream.SendNext(controllerScript._characterState);
+			stream.SendNext(controllerScript.attack_animation_cur ); // 어떤 공격인지 보낸다
+			stream.SendNext(controllerScript.hp ); // 체력을 보낸다.
+			stream.SendNext(controllerScript.hpmax ); // 체력을 보낸다.
 
 			stream.SendNext(transform.position); 	// 위치
 			stream.SendNext(transform.rotation);	// 회전
@@ -181,7 +181,7 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 		}
 		//Network player, receive data
 		else{
-			controllerScript._characterState = (CharacterState)(CharacterState) stream.ReceiveNext();	
+			controllerScript._characterState = (CharacterState) stream.ReceiveNext();	
 			attack_animation_cur = (int)stream.ReceiveNext();
 			controllerScript.hp = (float) stream.ReceiveNext();
 			controllerScript.hpmax = (float) stream.ReceiveNext();
@@ -253,7 +253,7 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 						if(attackEffect_flag ){
 							// The effect fires once the clip passes length / attack_time. A 1.2 s
 							// clip with attack_time 3 fires after 0.4 s.
-							if(this.GetComponent<Animation>()[controllerScript.attackAnimation.name].time > (float)(this.GetComponent<Animation>()[controllerScript.attackAnimation.name].length/controllerScript.attack_time) ){
+							if(this.GetComponent<Animation>()[controllerScript.attackAnimation.name].time > this.GetComponent<Animation>()[controllerScript.attackAnimation.name].length/controllerScript.attack_time ){
 								controllerScript.Attack_Effect(attack_animation_cur);
 								attackEffect_flag = false;
 							}				
@@ -267,7 +267,7 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour {
 						this.GetComponent<Animation>().CrossFade (controllerScript.attackAnimation_2.name);
 						if(attackEffect_flag ){
 							if(this.GetComponent<Animation>()[controllerScript.attackAnimation_2.name].time > 
-							   (float)(this.GetComponent<Animation>()[controllerScript.attackAnimation_2.name].length/controllerScript.attack_time) ){
+							   this.GetComponent<Animation>()[controllerScript.attackAnimation_2.name].length/controllerScript.attack_time ){
 								controllerScript.Attack_Effect(attack_animation_cur);
 								attackEffect_flag = false;
 							}				

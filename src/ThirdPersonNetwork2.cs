@@ -47,9 +47,9 @@ public class ThirdPersonNetwork2 : Photon.MonoBehaviour {
 				// isControllable stays false.
 				controllerScript.enabled = true;
 				this.gameObject.tag = "Target";
-				CharacterController  controller_enermy=(CharacterController)GetComponent(typeof(CharacterController));
-				if(controller_enermy)
-					Object.DestroyImmediate(controller_enermy);
+				CharacterController  controller_enemy=(CharacterController)GetComponent(typeof(CharacterController));
+				if(controller_enemy)
+					Object.DestroyImmediate(controller_enemy);
 				
 			}
 			
@@ -86,8 +86,8 @@ public class ThirdPersonNetwork2 : Photon.MonoBehaviour {
 		if (stream.isWriting)
 		{
 			//Send controller input for others
-			stream.SendNext((CharacterState)controllerScript._characterState);
-			stream.SendNext((float)controllerScript.hp );
+			stream.SendNext(controllerScript._characterState);
+			stream.SendNext(controllerScript.hp );
 			stream.SendNext(transform.position);
 			stream.SendNext(transform.rotation);
 			
@@ -95,7 +95,7 @@ public class ThirdPersonNetwork2 : Photon.MonoBehaviour {
 		//Network player, receive data
 		else
 		{
-			controllerScript._characterState = (CharacterState)(CharacterState) stream.ReceiveNext();	
+			controllerScript._characterState = (CharacterState) stream.ReceiveNext();	
 			controllerScript.hp = (float) stream.ReceiveNext();
 			correctPlayerPos = (Vector3)stream.ReceiveNext();	//Pos
 			correctPlayerRot = (Quaternion)stream.ReceiveNext();//Rot

@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts on an empty engine and builds the few objects its job needs.</summary>
+/// <summary>Each test starts on an empty engine and builds the few objects it needs.</summary>
 public abstract class Scene : IDisposable
 {
 	protected Scene()
